@@ -10,12 +10,11 @@ namespace UnityEngine
     public static class Engine
     {
         internal static readonly List<GameObject> objects = new List<GameObject>();
-        internal static int frame;
         internal static string pendingScene;
         static readonly Dictionary<string, Action> builders = new Dictionary<string, Action>();
 
         public static string SceneName { get; private set; }
-        public static int Frame => frame;
+        public static int Frame { get; private set; }
         public static bool Ended { get; internal set; }
 
         /// <summary>
@@ -32,7 +31,7 @@ namespace UnityEngine
         public static void Start(string firstScene)
         {
             objects.Clear();
-            frame = 0;
+            Frame = 0;
             Ended = false;
             SceneName = null;
             Physics2D.ignored.Clear();
@@ -47,7 +46,7 @@ namespace UnityEngine
         /// </summary>
         public static void RunFrame(IEnumerable<KeyCode> held)
         {
-            frame++;
+            Frame++;
             if (pendingScene != null) {
                 // Loading destroys every object of the old scene, and with them their coroutines.
                 objects.Clear();
@@ -55,6 +54,7 @@ namespace UnityEngine
                 SceneName = pendingScene;
                 pendingScene = null;
                 builders[SceneName]();
+                // Walking the behaviours wakes each active one, all before any Start.
                 Behaviours().ToList();
             }
             foreach (var b in Behaviours()) {

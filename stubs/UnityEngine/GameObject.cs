@@ -107,14 +107,14 @@ namespace UnityEngine
         /// </summary>
         internal bool Advance()
         {
-            since = Engine.frame;
+            since = Engine.Frame;
             return body.MoveNext();
         }
 
         internal bool Ready() => body.Current switch {
-            WaitForSeconds wait => Engine.frame - since >= wait.frames,
+            WaitForSeconds wait => Engine.Frame - since >= wait.frames,
             WaitUntil wait => wait.predicate(),
-            _ => Engine.frame > since,
+            _ => Engine.Frame > since,
         };
     }
 

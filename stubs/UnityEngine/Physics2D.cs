@@ -47,7 +47,7 @@ namespace UnityEngine
 
         public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
         {
-            var pair = (Math.Min(layer1, layer2), Math.Max(layer1, layer2));
+            var pair = Pair(layer1, layer2);
             if (ignore) {
                 ignored.Add(pair);
             } else {
@@ -86,6 +86,9 @@ namespace UnityEngine
             return enter <= leave;
         }
 
+        // Ignoring is symmetric, so each pair of layers is kept in one order.
+        static (int, int) Pair(int a, int b) => (Math.Min(a, b), Math.Max(a, b));
+
         static List<Collider2D> Colliders() =>
             Engine.objects.Where(o => o.active).SelectMany(o => o.components.OfType<Collider2D>()).ToList();
 
@@ -102,7 +105,7 @@ namespace UnityEngine
                     float half = (own.max.y - own.min.y) / 2, width = own.max.x - own.min.x;
                     float? top = null;
                     foreach (var box in boxes.Where(b => !b.isTrigger && b.gameObject != body.gameObject
-                        && !ignored.Contains((Math.Min(b.gameObject.layer, body.gameObject.layer), Math.Max(b.gameObject.layer, body.gameObject.layer))))) {
+                        && !ignored.Contains(Pair(b.gameObject.layer, body.gameObject.layer)))) {
                         bool wasAbove = before.y - half >= box.max.y - Tolerance;
                         bool overlapsX = Math.Abs(after.x - (box.min.x + box.max.x) / 2) < (width + box.max.x - box.min.x) / 2;
                         if (wasAbove && after.y - half < box.max.y && overlapsX && (top == null || box.max.y > top)) {
