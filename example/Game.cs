@@ -27,7 +27,7 @@ public static class Game
     /// </summary>
     public static bool Play(string line)
     {
-        string[] words = line.Split('#')[0].Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        string[] words = line.Split('#')[0].Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
         if (words.Length == 0) {
             return false;
         }
