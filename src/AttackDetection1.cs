@@ -35,8 +35,9 @@ public class AttackDetection1 : MonoBehaviour
 
     IEnumerator p2Wins()
     {
-        // Skips the point if player 1 already won this exchange, so a trade scores only once.
-        if (AttackDetection2.p1Win == false) {
+        // Skips the point if either player already won this exchange, so a trade, or a second hit
+        // or fall during the pause, scores only once.
+        if (AttackDetection2.p1Win == false && p2Win == false) {
             render.enabled = false;
             // While set, input handling for player 1 is paused.
             p2Win = true;

@@ -32,8 +32,9 @@ public class AttackDetection2 : MonoBehaviour
 
     IEnumerator p1Wins()
     {
-        // Skips the point if player 2 already won this exchange, so a trade scores only once.
-        if (AttackDetection1.p2Win == false) {
+        // Skips the point if either player already won this exchange, so a trade, or a second hit
+        // or fall during the pause, scores only once.
+        if (AttackDetection1.p2Win == false && p1Win == false) {
             render.enabled = false;
             p1Win = true;
             ScoreTracker.UpdateScore(1);

@@ -123,8 +123,13 @@ public class CharacterControl : MonoBehaviour
                     Debug.Log("Blast");
                     detector.doCoroutine();
                 }
+            } else if (!Interactions.touchPlatform) {
+                // Only the platform being dropped through is under the rays: still airborne.
+                isGrounded = false;
+                hitInfo = "None";
+                return;
             }
-            // Any hit on these layers, including the blastzone, sets grounded.
+            // Any other hit on these layers, including the blastzone, sets grounded.
             isGrounded = true;
             movementSmoothing = .1f;
         } else {

@@ -172,7 +172,14 @@ public class CharacterControl2 : MonoBehaviour
                     detector.doCoroutine();
                 }
             }
-            // Any hit sets grounded, including a blast zone.
+            else if (!Interactions2.touchPlatform)
+            {
+                // Only the platform being dropped through is under the rays: still airborne.
+                isGrounded = false;
+                hitInfo = "None";
+                return;
+            }
+            // Any other hit sets grounded, including a blast zone.
             isGrounded = true;
             movementSmoothing = .1f;
         }

@@ -26,12 +26,15 @@ public class Interactions : MonoBehaviour
 
     IEnumerator goThroughPlatform() {
         goThrough = false;
-        // Turns off layer 10's collisions with layers 9 and 11 for 0.25 s, then restores them.
+        // Turns off layer 10's collisions with layers 9 and 11 for 0.25 s, then restores them;
+        // touchPlatform tells CharacterControl's ground rays the same.
+        touchPlatform = false;
         Physics2D.IgnoreLayerCollision(9, 10, true);
         Physics2D.IgnoreLayerCollision(11, 10, true);
         yield return new WaitForSeconds(0.25f);
         Physics2D.IgnoreLayerCollision(9, 10, false);
         Physics2D.IgnoreLayerCollision(11, 10, false);
+        touchPlatform = true;
         goThrough = true;
     }
 }

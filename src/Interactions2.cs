@@ -32,11 +32,13 @@ public class Interactions2 : MonoBehaviour
 
     /// <summary>
     /// Turns off collision between layer 12 and layers 9 and 11 for 0.3 s so the player can fall
-    /// through; these layer numbers must match the project's layers.
+    /// through, and touchPlatform with it so the ground rays agree; these layer numbers must match
+    /// the project's layers.
     /// </summary>
     IEnumerator goThroughPlatform()
     {
         goThrough = false;
+        touchPlatform = false;
         Physics2D.IgnoreLayerCollision(9, 12, true);
         Physics2D.IgnoreLayerCollision(11, 12, true);
 
@@ -44,6 +46,7 @@ public class Interactions2 : MonoBehaviour
 
         Physics2D.IgnoreLayerCollision(9, 12, false);
         Physics2D.IgnoreLayerCollision(11, 12, false);
+        touchPlatform = true;
 
         goThrough = true;
     }

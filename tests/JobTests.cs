@@ -102,7 +102,10 @@ public class JobTests
         // A full jump lands on the platform over x 5.2 to 9.2 (top 2.6), and DownArrow drops through.
         Play("6 Keypad0", "60");
         Assert.Equal(3.2f, At("BlueSlime").y, 2);
-        Play("1 DownArrow", "60");
+        // Falling through it is airborne, not standing on it.
+        Play("1 DownArrow", "5");
+        Assert.False(CharacterControl2.isGrounded);
+        Play("55");
         Assert.Equal(SpawnY, At("BlueSlime").y, 2);
         // Dodging before the rise reaches the platform, whose inside counts as ground.
         Play("6 Keypad0", "1", "2 Keypad8 RightArrow");
@@ -216,6 +219,20 @@ public class JobTests
         Assert.Equal(1, ScoreTracker.score1 + ScoreTracker.score2);
     }
 
+    // Knocked out as it runs off the ledge, a fighter lands on the blastzone during its pause: the
+    // hit and the fall are one exchange.
+    [Theory]
+    [InlineData("Space", "A", "LeftArrow", "I", 1)]
+    [InlineData("Keypad0", "RightArrow", "D", "Keypad9", 2)]
+    public void HitAsItRunsOffTheLedge_ScoresOnce(string jump, string toLedge, string run, string attack, int player)
+    {
+        NewGame("Battlefield");
+        // The attacker hops to its ledge and lands there facing out; the other runs past it.
+        Play($"6 {jump}", $"17 {toLedge}", "60", $"90 {run}", $"1 {run} {attack}", "80");
+        Assert.Equal(player == 1 ? 1 : 0, ScoreTracker.score1);
+        Assert.Equal(player == 2 ? 1 : 0, ScoreTracker.score2);
+    }
+
     [Fact]
     public void UpdateScore_IgnoresValuesOtherThan1And2()
     {
@@ -302,7 +319,10 @@ public class JobTests
         // A full jump lands on the platform over x -2.5 to 1.5 (top 2.6).
         Play("6 Space", "60");
         Assert.Equal(3.2f, At("GreenSlime").y, 2);
-        Play("1 S", "60");
+        // Falling through it is airborne, not standing on it.
+        Play("1 S", "5");
+        Assert.False(CharacterControl.isGrounded);
+        Play("55");
         Assert.Equal(SpawnY, At("GreenSlime").y, 2);
         Play("1 S", "60");
         Assert.Equal(SpawnY, At("GreenSlime").y, 2);
