@@ -104,18 +104,18 @@ public class CharacterControl : MonoBehaviour
 
         // Three rays, at the centre and at rayDistance to each side, so standing on a ledge still
         // counts as grounded.
-        RaycastHit2D hitInfo2 = Physics2D.Raycast(leftRaycastPosition, Vector2.down, distanceFromGround, layerMask);
-        RaycastHit2D hitInfo3 = Physics2D.Raycast(playerPosition2D, Vector2.down, distanceFromGround, layerMask);
-        RaycastHit2D hitInfo4 = Physics2D.Raycast(rightRaycastPosition, Vector2.down, distanceFromGround, layerMask);
-        if (hitInfo2.collider != null || hitInfo3.collider != null || hitInfo4.collider != null) {
+        RaycastHit2D leftHit = Physics2D.Raycast(leftRaycastPosition, Vector2.down, distanceFromGround, layerMask);
+        RaycastHit2D middleHit = Physics2D.Raycast(playerPosition2D, Vector2.down, distanceFromGround, layerMask);
+        RaycastHit2D rightHit = Physics2D.Raycast(rightRaycastPosition, Vector2.down, distanceFromGround, layerMask);
+        if (leftHit.collider != null || middleHit.collider != null || rightHit.collider != null) {
             // A platform counts only while Interactions allows platform contact.
-            if ((HasTag(hitInfo2, "Platform") || HasTag(hitInfo3, "Platform") || HasTag(hitInfo4, "Platform")) && Interactions.touchPlatform) {
+            if ((HasTag(leftHit, "Platform") || HasTag(middleHit, "Platform") || HasTag(rightHit, "Platform")) && Interactions.touchPlatform) {
                 hitInfo = "Platform";
                 blastzoneDeath = false;
-            } else if (HasTag(hitInfo2, "Ground") || HasTag(hitInfo3, "Ground") || HasTag(hitInfo4, "Ground")) {
+            } else if (HasTag(leftHit, "Ground") || HasTag(middleHit, "Ground") || HasTag(rightHit, "Ground")) {
                 hitInfo = "Ground";
                 blastzoneDeath = false;
-            } else if (HasTag(hitInfo2, "Blastzone") || HasTag(hitInfo3, "Blastzone") || HasTag(hitInfo4, "Blastzone")) {
+            } else if (HasTag(leftHit, "Blastzone") || HasTag(middleHit, "Blastzone") || HasTag(rightHit, "Blastzone")) {
                 // Latch so a fighter sitting in the blastzone scores one point, not one per step.
                 if (blastzoneDeath == false) {
                     blastzoneDeath = true;

@@ -141,26 +141,26 @@ public class CharacterControl2 : MonoBehaviour
 
         // Three rays, one at the centre and one 0.6 units to each side, so standing near a ledge
         // with only an edge over ground still counts as grounded.
-        RaycastHit2D hit1 = Physics2D.Raycast(leftRaycastPosition, Vector2.down, distanceFromGround, layerMask);
-        RaycastHit2D hit = Physics2D.Raycast(playerPosition2D, Vector2.down, distanceFromGround, layerMask);
-        RaycastHit2D hit3 = Physics2D.Raycast(rightRaycastPosition, Vector2.down, distanceFromGround, layerMask);
+        RaycastHit2D leftHit = Physics2D.Raycast(leftRaycastPosition, Vector2.down, distanceFromGround, layerMask);
+        RaycastHit2D middleHit = Physics2D.Raycast(playerPosition2D, Vector2.down, distanceFromGround, layerMask);
+        RaycastHit2D rightHit = Physics2D.Raycast(rightRaycastPosition, Vector2.down, distanceFromGround, layerMask);
 
-        if (hit1.collider != null || hit.collider != null || hit3.collider != null)
+        if (leftHit.collider != null || middleHit.collider != null || rightHit.collider != null)
         {
             // Platforms win over ground only while Interactions2 says platform collision is
             // active, so a drop-through is not read as standing on one.
-            if ((HasTag(hit1, "Platform") || HasTag(hit, "Platform") || HasTag(hit3, "Platform")) && Interactions2.touchPlatform)
+            if ((HasTag(leftHit, "Platform") || HasTag(middleHit, "Platform") || HasTag(rightHit, "Platform")) && Interactions2.touchPlatform)
             {
                 //always set hitInfo to platform if on it
                 hitInfo = "Platform";
                 blastzoneDeath = false;
             }
-            else if (HasTag(hit1, "Ground") || HasTag(hit, "Ground") || HasTag(hit3, "Ground"))
+            else if (HasTag(leftHit, "Ground") || HasTag(middleHit, "Ground") || HasTag(rightHit, "Ground"))
             {
                 hitInfo = "Ground";
                 blastzoneDeath = false;
             }
-            else if (HasTag(hit1, "Blastzone") || HasTag(hit, "Blastzone") || HasTag(hit3, "Blastzone") || transform.position.y < -9.5f)
+            else if (HasTag(leftHit, "Blastzone") || HasTag(middleHit, "Blastzone") || HasTag(rightHit, "Blastzone") || transform.position.y < -9.5f)
             {
                 // The latch keeps a single blast-zone contact from firing the knockout coroutine
                 // on every physics step; landing on ground or platform clears it.
