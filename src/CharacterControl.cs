@@ -86,13 +86,13 @@ public class CharacterControl : MonoBehaviour
         player1_x = transform.position.x;
         player1_y = transform.position.y;
 
-        // Layers 8, 9 and 11 are platforms, blastzone and walls; anything else is ignored by the
+        // Layers 8, 9 and 11 are ground, blastzone and platforms; anything else is ignored by the
         // ground rays.
-        int platformLayerMask = 1 << 8;
+        int groundLayerMask = 1 << 8;
         int blastzoneLayerMask = 1 << 9;
-        int walllLayerMask = 1 << 11;
+        int platformLayerMask = 1 << 11;
 
-        int layerMask = platformLayerMask | blastzoneLayerMask | walllLayerMask;
+        int layerMask = groundLayerMask | blastzoneLayerMask | platformLayerMask;
 
         playerPosition2D = new Vector2(transform.position.x, transform.position.y );
         leftRaycastPosition = new Vector2(transform.position.x - rayDistance, transform.position.y);

@@ -125,10 +125,10 @@ public class CharacterControl2 : MonoBehaviour
 
         // Bit masks for layers 8, 9 and 11; only colliders on these layers count for the ground
         // rays.
-        int distToPlat = 1 << 8;
-        int distToBlastzone = 1 << 9;
-        int distToGround = 1 << 11;
-        int layerMask = distToPlat | distToBlastzone | distToGround;
+        int groundLayerMask = 1 << 8;
+        int blastzoneLayerMask = 1 << 9;
+        int platformLayerMask = 1 << 11;
+        int layerMask = groundLayerMask | blastzoneLayerMask | platformLayerMask;
 
 
         playerPosition2D = new Vector2(transform.position.x, transform.position.y);
