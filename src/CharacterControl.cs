@@ -25,7 +25,7 @@ public class CharacterControl : MonoBehaviour
     /// <summary>
     /// Length of the jump squat window; a jump released within it becomes a short hop.
     /// </summary>
-    float jumpSquate = 0.05f;
+    float jumpSquat = 0.05f;
     public static string directionFacing = "Right";
     
     Vector2 playerPosition2D;
@@ -225,7 +225,7 @@ public class CharacterControl : MonoBehaviour
         // readyToJump keeps this true through the jump squat window after the press.
         if ((!freeFall && jumpOneFrame || readyToJump)) {
             if (isGrounded) {
-                StartCoroutine(ShortHop(jumpSquate));
+                StartCoroutine(ShortHop(jumpSquat));
                 jumpRequest = true;
             }
             else {
@@ -317,10 +317,10 @@ public class CharacterControl : MonoBehaviour
         canAttack = true;
     }
 
-    IEnumerator ShortHop(float JumpSquate) {
+    IEnumerator ShortHop(float jumpSquat) {
         readyToJump = true;
 
-        yield return new WaitForSeconds(JumpSquate);
+        yield return new WaitForSeconds(jumpSquat);
         readyToJump = false;
     }
 

@@ -49,7 +49,7 @@ public class CharacterControl2 : MonoBehaviour
     /// Seconds between a grounded jump press and takeoff; holding the button through this window
     /// gives the full jump instead of the short hop.
     /// </summary>
-    private float jumpSquate = 0.05f;
+    private float jumpSquat = 0.05f;
 
     private bool readyToJump;
 
@@ -328,7 +328,7 @@ public class CharacterControl2 : MonoBehaviour
         {
             if (isGrounded)
             {
-                StartCoroutine(ShortHop(jumpSquate));
+                StartCoroutine(ShortHop(jumpSquat));
                 jumpRequest = true;
             }
             else if (currentJumps != maxJumps)
@@ -458,10 +458,10 @@ public class CharacterControl2 : MonoBehaviour
         canAttack = true;
     }
 
-    IEnumerator ShortHop(float JumpSquate)
+    IEnumerator ShortHop(float jumpSquat)
     {
         readyToJump = true;
-        yield return new WaitForSeconds(JumpSquate);
+        yield return new WaitForSeconds(jumpSquat);
         readyToJump = false;
     }
 
