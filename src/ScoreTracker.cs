@@ -30,13 +30,13 @@ public class ScoreTracker : MonoBehaviour
     /// <summary>
     /// 1 scores for player one, 2 for player two; any other value changes nothing.
     /// </summary>
-    public static void UpdateScore(int newScore)
+    public static void UpdateScore(int player)
     {
-        if(newScore == 1)
+        if(player == 1)
         {
             score1++;
         }
-        else if(newScore == 2)
+        else if(player == 2)
         {
             score2++;
         }
